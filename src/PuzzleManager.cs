@@ -584,8 +584,8 @@ public class PuzzleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts, for every slot and its matched slot, the buttons whose correct partner is the button
-    /// now in the matched slot; solved when the count equals the number of buttons.
+    /// Counts, for every slot and its matched slot, the button in the slot when its correct partner
+    /// is the button now in the matched slot; solved when the count equals the number of buttons.
     /// </summary>
     public void checkDoneMatching(){
         int matchedCorrectly = 0;
@@ -607,9 +607,9 @@ public class PuzzleManager : MonoBehaviour
                     int otherSlotted = answerSlotInfo.currentButtonSlotted;
                     foreach (GameObject buttonObj in buttonArray){
                         //check each button to see if we find the correctly matched buttons
-                        //do so by matching the correct number to the corresponding answerBoxes["button matchNum should be the same as the Answer Slotted Num (both are connected or not)]
+                        //do so by taking the button in the Question Slot and matching its correct number to the Answer Slotted Num
                         DragableButton buttonInfo = buttonObj.GetComponent<DragableButton>();
-                        if (buttonInfo.correctMatchButtonNum == otherSlotted){
+                        if (buttonInfo.buttonNum == correctSlottedNum && buttonInfo.correctMatchButtonNum == otherSlotted){
                             //This buttonInfo Num holds the true values of correct id
                             matchedCorrectly++;
                         }
