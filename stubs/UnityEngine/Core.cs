@@ -21,7 +21,7 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
         public int GetInstanceID() => id;
         /// <summary>Takes effect at the end of the frame.</summary>
-        public static void Destroy(Object obj) => Engine.destroyed.Add(obj);
+        public static void Destroy(GameObject obj) => Engine.destroyed.Add(obj);
     }
 
     public enum PrimitiveType { Sphere }
@@ -67,7 +67,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
 
@@ -136,7 +135,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Object> destroyed = new List<Object>();
+        internal static readonly List<GameObject> destroyed = new List<GameObject>();
         static readonly Dictionary<string, Action> layouts = new Dictionary<string, Action>();
         static string sceneToLoad;
         public const float frameTime = 0.02f;
@@ -172,7 +171,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours().Where(b => b.started).ToList())
                 if (b.gameObject.activeInHierarchy) Send(b, "Update");
 
-            foreach (Object o in destroyed.ToList()) Remove(o);
+            foreach (GameObject g in destroyed.ToList()) Remove(g);
             destroyed.Clear();
             if (sceneToLoad == null) return false;
             string scene = sceneToLoad;
@@ -199,14 +198,8 @@ namespace UnityEngine
             Send(b, "Awake");
         }
 
-        static void Remove(Object o)
+        static void Remove(GameObject g)
         {
-            if (o is Component c)
-            {
-                c.gameObject.components.Remove(c);
-                return;
-            }
-            GameObject g = (GameObject)o;
             for (int i = g.transform.childCount - 1; i >= 0; i--) Remove(g.transform.GetChild(i).gameObject);
             g.transform.parent = null;
             objects.Remove(g);

@@ -63,11 +63,6 @@ namespace UnityEngine
             Vector3 a = fromDirection.normalized, b = toDirection.normalized;
             Vector3 axis = Vector3.Cross(a, b);
             float w = 1 + Vector3.Dot(a, b);
-            if (w < 1e-5f)
-            {
-                axis = Vector3.Cross(a, Math.Abs(a.x) < 0.9f ? new Vector3(1, 0, 0) : Vector3.up).normalized;
-                w = 0;
-            }
             float n = (float)Math.Sqrt(Vector3.Dot(axis, axis) + w * w);
             return n < 1e-5f ? identity : new Quaternion(axis.x / n, axis.y / n, axis.z / n, w / n);
         }
