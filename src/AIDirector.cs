@@ -286,7 +286,7 @@ public class AIDirector : MonoBehaviour
                         found=true;
                     }
                 }
-                if(!found) {
+                if(!found && !validLevels.Contains((randomLevelFile1, levelInfoList1[i].Item1))) {
                     validLevels.Add((randomLevelFile1, levelInfoList1[i].Item1));
                 }
             }
@@ -302,7 +302,7 @@ public class AIDirector : MonoBehaviour
                             found=true;
                         }
                     }
-                    if(!found) {
+                    if(!found && !validLevels.Contains((randomLevelFile2, levelInfoList2[i].Item1))) {
                         validLevels.Add((randomLevelFile2, levelInfoList2[i].Item1));
                     }
                 }
@@ -310,6 +310,7 @@ public class AIDirector : MonoBehaviour
 
             if(validLevels.Count < 1){
                 Debug.Log("Congrats, you have finished all the levels");
+                return;
             }
 
             // With a single candidate it is duplicated so that both slots can be filled.
@@ -609,7 +610,7 @@ public class AIDirector : MonoBehaviour
                     }
                     averageScore/=levelPlayerGrade.Length;
                     //Case where the difficulty is what the player skill is
-                    if(playerSkill == playerPasswordLevelDifficulty[1]) {
+                    if(playerSkill == playerPasswordLevelDifficulty[1].Trim()) {
                         levelsPlayedAtInterval+=1;
                         if(averageScore >= 0.7) {
                             changeInterval+=1;
@@ -617,14 +618,14 @@ public class AIDirector : MonoBehaviour
                             changeInterval-=1;
                         }
                     //Case where the difficulty is harder than the current players difficulty
-                    }else if(levelUpDict[playerSkill].Contains(playerPasswordLevelDifficulty[1])) {
+                    }else if(levelUpDict[playerSkill].Contains(playerPasswordLevelDifficulty[1].Trim())) {
                         if(averageScore >= 0.6) {
                             changeInterval+=1;
                         }else if (averageScore < 0.4){
                             changeInterval-=1;
                         }
                     //Case where the difficulty is easier than what the player is currently playing at
-                    }else if(levelDownDict[playerSkill].Contains(playerPasswordLevelDifficulty[1])) {
+                    }else if(levelDownDict[playerSkill].Contains(playerPasswordLevelDifficulty[1].Trim())) {
                         if(averageScore >= 0.8) {
                             changeInterval+=1;
                         }else if (averageScore < 0.6){

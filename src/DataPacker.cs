@@ -152,7 +152,7 @@ public class DataPacker : MonoBehaviour
     /// <summary>
     /// Returns the lines from the one equal to "name:&lt;id&gt;" or "player:&lt;id&gt;" up to just
     /// before the next "}". Lines are trimmed and joined with '\n', and the last newline is
-    /// removed. The start line itself is included.
+    /// removed. The start line itself is included. Returns "" when no line matches.
     /// </summary>
     public static string unpackData(string directory, string fileName, string identifier){
         StreamReader minigameData = new StreamReader(Application.streamingAssetsPath + "/" + directory + "/" + fileName);
@@ -187,7 +187,9 @@ public class DataPacker : MonoBehaviour
 
         minigameData.Close();
 
-        data = data.Remove(data.Length - 1, 1);
+        if(data.Length > 0) {
+            data = data.Remove(data.Length - 1, 1);
+        }
         return data;
     }
 

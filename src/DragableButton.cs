@@ -66,6 +66,11 @@ public class DragableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
                 {
                     //restore position to the refence block
                     transform.position = slot.transform.position;
+                    // A button already in the slot goes back to its start.
+                    foreach (GameObject button in GameObject.FindGameObjectsWithTag("MatchingButtons"))
+                    {
+                        if (button.GetComponent<DragableButton>().buttonNum == matchingSlot.currentButtonSlotted) button.GetComponent<DragableButton>().resetBlock();
+                    }
                     matchingSlot.currentButtonSlotted = buttonNum;
                     dragging = false;
                     checkMatch();

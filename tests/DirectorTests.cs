@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The director's rules, through the profile that LessonSelect reads and rewrites.</summary>
@@ -18,6 +20,14 @@ public class DirectorTests
             Assert.Equal("novice", game.Value("skill"));
         using (Game game = new Game("LessonSelect", Game.Profile(Entries("0.40,0.40", "DADLoop", "DADFunction", "MATCHLoops"), "novice")))
             Assert.Equal("beginner", game.Value("skill"));
+        // A level file may have a space after the difficulty's colon.
+        using (Game game = new Game("MainMenu", Game.Profile(Entries("0.80,0.70", beginner))))
+        {
+            string levels = Path.Combine(Application.streamingAssetsPath, "ModuleMaterial", "DragAndDrop.txt");
+            File.WriteAllText(levels, File.ReadAllText(levels).Replace("difficulty:", "difficulty: "));
+            game.Do("click PlayButton");
+            Assert.Equal("novice", game.Value("skill"));
+        }
     }
 
     [Fact]
@@ -48,5 +58,18 @@ public class DirectorTests
         Assert.NotEqual(offered[0], offered[1]);
         Assert.Empty(offered.Intersect(beginner));
         Assert.EndsWith("\"Levels finished: 6\"", game.Seen("FinishedText"));
+    }
+
+    [Fact]
+    public void ALevelGoneFromTheFilesIsSkippedAndOnceAllArePlayedNoneIsOffered()
+    {
+        string[] all = { "DADPrint", "DADVariable", "DADComment", "DADLoop", "DADFunction", "DADList", "MATCHTypes", "MATCHOperators", "MATCHOutput", "MATCHLoops" };
+        foreach ((string finished, bool offered) in new[] { ("DADGone-0.90,0.90-basics", true), (Entries("0.60,0.60", all), false) })
+        {
+            using Game game = new Game("MainMenu", Game.Profile(finished));
+            Assert.DoesNotContain("Exception", game.Do("click PlayButton"));
+            game.Do("click Level1");
+            Assert.Equal(offered, game.Seen("Popup/Level Description") != null);
+        }
     }
 }
