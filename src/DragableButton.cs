@@ -69,7 +69,8 @@ public class DragableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
                     // A button already in the slot goes back to its start.
                     foreach (GameObject button in GameObject.FindGameObjectsWithTag("MatchingButtons"))
                     {
-                        if (button.GetComponent<DragableButton>().buttonNum == matchingSlot.currentButtonSlotted) button.GetComponent<DragableButton>().resetBlock();
+                        DragableButton slotted = button.GetComponent<DragableButton>();
+                        if (slotted.buttonNum == matchingSlot.currentButtonSlotted) slotted.resetBlock();
                     }
                     matchingSlot.currentButtonSlotted = buttonNum;
                     dragging = false;
