@@ -174,7 +174,7 @@ public class AIDirector : MonoBehaviour
 
         // Fallback order: step the rank down one at a time, then step up from the original rank,
         // then take any unplayed level. playerSkill is changed only because pickValidModules reads
-        // it, and it is restored at 182 and 275.
+        // it, and it is restored after each loop.
         string originalSkill = playerSkill;
 
         //This code is used to lower the difficulty of the levels chosen if it was unable to find enough levels.
@@ -479,9 +479,7 @@ public class AIDirector : MonoBehaviour
         if(validLevels.Count==0) {
             Debug.Log("No Valid Levels Found In: " + playerSkill);
         }else {
-            int tempvalidLevelsCount = validLevels.Count;
-
-            Debug.Log(tempvalidLevelsCount.ToString() + " Valid Levels Found In: " + playerSkill);
+            Debug.Log(validLevels.Count + " Valid Levels Found In: " + playerSkill);
         }
 
         return validLevels;
