@@ -86,7 +86,7 @@ public class DragableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     // getMousePos() returns mouse position independent of window (the blue thing that moves around lol)
     Vector2 getMousePos()
     {
-        return (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        return Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
 
     public void resetBlock() {
@@ -113,13 +113,12 @@ public class DragableButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         foreach (var slot in matchingSlots)
         {
             MatchingSlot matchingSlot = slot.GetComponent<MatchingSlot>();
-            int correctSlotMatchNum = correctMatchButtonNum;
             foreach(var anotherSlot in matchingSlots) {
                 // then check if theres a matching group on the match value, if yes then audio if the button on the correct spot, wrong if not
                 MatchingSlot anotherMatchingSlot = anotherSlot.GetComponent<MatchingSlot>();
                 if(matchingSlot.currentButtonSlotted == buttonNum && matchingSlot.matchNum == anotherMatchingSlot.slotNum && anotherMatchingSlot.currentButtonSlotted != -1) {
                         // Also check if that second button, which has the coorect match num, is on the same slot correctly
-                        if(anotherMatchingSlot.currentButtonSlotted != correctSlotMatchNum) {
+                        if(anotherMatchingSlot.currentButtonSlotted != correctMatchButtonNum) {
                             // play wrong sounds
                             source.volume = 0.3f;
                             source.PlayOneShot(wrongClip); 

@@ -105,7 +105,7 @@ public class Textblock : MonoBehaviour
 
     Vector2 getMousePos() {
         // Needs a camera tagged MainCamera.
-        return (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        return Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
 
     public void resetBlock(){
