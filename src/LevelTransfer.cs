@@ -48,7 +48,7 @@ public class LevelTransfer : MonoBehaviour
         }
 
      
-        continueButton.GetComponent<Button>().onClick.AddListener(() => {
+        continueButton.onClick.AddListener(() => {
             changeScene();
         });
 

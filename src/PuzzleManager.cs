@@ -469,7 +469,6 @@ public class PuzzleManager : MonoBehaviour
 
 
         //Look at side position and randomly pair each left slot with a right slot
-        GameObject[] Questions = slotArray;
 
         List<int> leftPoints = new List<int>() {0, 1, 2, 3}; //goes through each side (switched param between "left" and "right"
         List<int> rightPoints = new List<int>() {4, 5, 6, 7};
@@ -478,8 +477,8 @@ public class PuzzleManager : MonoBehaviour
         // Shrink both columns from the bottom by half the shortfall, rounded down: 6 buttons leave
         // {0,1,2} and {4,5,6}; 4 leave {0,1} and {4,5}.
         if (buttons.Count < (leftPoints.Count + rightPoints.Count)){ //two lists; an extra on each side. 
-            int extais = (leftPoints.Count + rightPoints.Count - buttons.Count)/2;
-            for (int i = 0; i < (extais); i++){
+            int extras = (leftPoints.Count + rightPoints.Count - buttons.Count)/2;
+            for (int i = 0; i < extras; i++){
                 leftPoints.RemoveAt(leftPoints.Count-1);
                 rightPoints.RemoveAt(rightPoints.Count-1);
             }
@@ -488,7 +487,7 @@ public class PuzzleManager : MonoBehaviour
 
 
         //Choose correct Matches 
-        foreach (GameObject slotObj in Questions){
+        foreach (GameObject slotObj in slotArray){
             MatchingSlot slotInfo = slotObj.GetComponent<MatchingSlot>();
             int thisSlot = slotInfo.slotNum; //fixed slot
             // -1 marks a slot with no assigned number; it gets no match.
