@@ -469,7 +469,6 @@ public class PuzzleManager : MonoBehaviour
 
 
         //Look at side position and randomly pair each left slot with a right slot
-
         List<int> leftPoints = new List<int>() {0, 1, 2, 3}; //goes through each side (switched param between "left" and "right"
         List<int> rightPoints = new List<int>() {4, 5, 6, 7};
         List<(int, int)> correctMatches = new List<(int, int)>(); //holds randomly chosen matches as slot pairs
